@@ -54,7 +54,7 @@ public class BuildManager
         {
             _buildVersion = BuildType.FREE;
         }
-        // This raises BuildVersionChanged during construction, before _instance has been assigned.
+        // Only sets the flags here: BuildVersionChanged is raised once _instance has been assigned.
         ApplyChanges();
     }
 
@@ -71,7 +71,7 @@ public class BuildManager
             TrainingEnabled = true;
         }
 
-        if (BuildVersionChanged != null)
+        if (BuildVersionChanged != null && _instance == this)
         {
             BuildVersionChanged();
         }

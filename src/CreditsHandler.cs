@@ -70,7 +70,7 @@ public class CreditsHandler : MonoBehaviour
 
 	public void OpenZalvetiaWebsite()
 	{
-		AchievementManager.Instance.CompleteAchievement(AchievementManager.ZALVETIAFAN);
+		AchievementManager.Instance.CompleteAchievement(AchievementManager.GLITCHRFAN);
 		Analytics.CustomEvent("Zalvetia Website", new Dictionary<string, object> { { "val", 1 } });
 		Application.OpenURL(Global.ZalvetiaUrl);
     }

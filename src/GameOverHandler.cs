@@ -282,9 +282,9 @@ public class GameOverHandler : MonoBehaviour
             _buttonsLocked = true;
             Invoke("UnlockButtons",1f);
 
-            // Only the Google build offers the premium purchase; the tap still locks the buttons
+            // Only the FREE build offers the premium purchase; the tap still locks the buttons
             // on other builds.
-            if(BuildManager.Instance.BuildVersion == BuildManager.Build.GOOGLE)
+            if(BuildManager.Instance.BuildVersion == BuildManager.BuildType.FREE)
             {
 				Analytics.CustomEvent("No Ads", new Dictionary<string, object> { { "val", 1 } });
                 DialogFactory.SupportPremium();       

@@ -109,8 +109,8 @@ public class InGameGUIHandler : MonoBehaviour
 			SoundManager.Instance.PlayEffectRandomPitch("Bip Sound");
             _muteImageComponent.overrideSprite = MuteSprite;
         }
-		// The logged value is true when sound is on after the toggle.
-		Analytics.CustomEvent("Toggle Sound", new Dictionary<string, object> { { "muted", PlayerPrefs.GetInt("AudioIsMuted")==0 } });
+		// The logged value is true when sound is off after the toggle.
+		Analytics.CustomEvent("Toggle Sound", new Dictionary<string, object> { { "muted", PlayerPrefs.GetInt("AudioIsMuted")==1 } });
 
     }
 

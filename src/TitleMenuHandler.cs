@@ -356,8 +356,8 @@ public class TitleMenuHandler : MonoBehaviour
 		_buttonsLocked = true;
 		Invoke ("UnlockButtons", 1);
 
-		// Only the FREEMIUM build shows the premium dialog. Other builds just lock for 1 second.
-		if (BuildManager.Instance.BuildVersion == BuildManager.Build.FREEMIUM)
+		// Only the FREE build shows the premium dialog. Other builds just lock for 1 second.
+		if (BuildManager.Instance.BuildVersion == BuildManager.BuildType.FREE)
 		{
 			Analytics.CustomEvent ("No Ads", new Dictionary<string, object>
 				{
@@ -442,10 +442,10 @@ public class TitleMenuHandler : MonoBehaviour
 				_muteImageComponent.overrideSprite = muteSprite;
 			}
 
-			// The "muted" value is true when the stored flag is 0 after the toggle.
+			// The "muted" value is true when the stored flag is 1 after the toggle.
 			Analytics.CustomEvent ("Toggle Sound", new Dictionary<string, object>
 				{
-					{ "muted", PlayerPrefs.GetInt ("AudioIsMuted") == 0 }
+					{ "muted", PlayerPrefs.GetInt ("AudioIsMuted") == 1 }
 				});
 		}
 	}
