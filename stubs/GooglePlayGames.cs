@@ -1,5 +1,6 @@
-// Stand-in for the Google Play Games plugin (a sign-in service). Sign-in succeeds and answers on a
-// later frame; reported progress is kept in memory, scores and the platform's UIs are logged.
+// Stand-in for the Google Play Games plugin (a sign-in service). Sign-in succeeds and answers half
+// a second later, as after a round trip to the service. Reported progress is kept in memory;
+// scores and the platform's UIs are logged.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,7 +63,7 @@ namespace GooglePlayGames
 
 			public void Authenticate(Action<bool> callback)
 			{
-				EngineHost.Schedule(0f, () =>
+				EngineHost.Schedule(0.5f, () =>
 				{
 					authenticated = true;
 					callback(true);
