@@ -83,7 +83,7 @@ namespace UnityEngine.CrashLog
 	{
 		public static void Init(string appId, string appVersion, string userId)
 		{
-			Debug.Log("Crash reporting started for " + appId);
+			Debug.Log("Crash reporting started for " + appId + " (version: " + appVersion + ", user: " + userId + ")");
 		}
 	}
 }
