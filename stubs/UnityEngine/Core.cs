@@ -283,10 +283,7 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset()
 		{
-			foreach (GameObject gameObject in Objects.ToArray())
-			{
-				Destroy(gameObject);
-			}
+			DestroyAll();
 			_coroutines.Clear();
 			_pendingScene = null;
 			ActiveScene = null;
@@ -453,6 +450,14 @@ namespace UnityEngine
 			}
 		}
 
+		private static void DestroyAll()
+		{
+			foreach (GameObject gameObject in Objects.ToArray())
+			{
+				Destroy(gameObject);
+			}
+		}
+
 		private static IEnumerator Delayed(float delay, Action action)
 		{
 			yield return new WaitForSeconds(delay);
@@ -475,10 +480,7 @@ namespace UnityEngine
 		{
 			string sceneName = _pendingScene;
 			_pendingScene = null;
-			foreach (GameObject gameObject in Objects.ToArray())
-			{
-				Destroy(gameObject);
-			}
+			DestroyAll();
 			_loading = true;
 			try
 			{
