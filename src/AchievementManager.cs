@@ -208,13 +208,16 @@ public class AchievementManager
 			// AchievementsDone, so it is reported again on a later call.
 			if (Social.localUser != null && Social.localUser.authenticated)
 			{
-				// The callback adds the key and updates the crown but does not write the file
-				// itself. The next SavePlayerData call persists it.
+				// On success the callback adds the key and updates the crown but does not write the
+				// file itself. The next SavePlayerData call persists it. A refused report is tried again.
 				Social.ReportProgress (achievementKey, progress, success => {
-					Utils.LogOnlyInDebug("Achievement saved");
+					if (success)
+					{
+						Utils.LogOnlyInDebug("Achievement saved");
 
-					_playerData.AchievementsDone.Add(achievementKey);
-					AssignCrown(achievementKey);
+						_playerData.AchievementsDone.Add(achievementKey);
+						AssignCrown(achievementKey);
+					}
 				});
 			}
 			else
@@ -306,11 +309,10 @@ public class AchievementManager
 			// The binder limits what deserialization may create to the types PlayerData is made
 			// of. Any other type name throws SerializationException.
 			formatter.Binder = new PlayerDataBinder();
-			FileStream file = File.Open(_playerDataFilePath, FileMode.Open);
-			
-			_playerData = formatter.Deserialize(file) as PlayerData;
-			
-			file.Close();
+			using (FileStream file = File.Open(_playerDataFilePath, FileMode.Open))
+			{
+				_playerData = formatter.Deserialize(file) as PlayerData;
+			}
 		}
 		else
 		{

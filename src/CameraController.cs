@@ -17,6 +17,7 @@ public class CameraController : MonoBehaviour
     private float _elapsedShakeTime;
 
     private float _shakeMagnitude;
+    private float _shakeOffsetX;
 
 
     public bool IsFollowing { get; set; }
@@ -35,6 +36,9 @@ public class CameraController : MonoBehaviour
     public void LateUpdate()
 	{
         Vector3 pos = transform.position;
+        // Last frame's horizontal shake is taken off, as Y is reset below.
+        pos.x -= _shakeOffsetX;
+        _shakeOffsetX = 0f;
         // Visible world width from the orthographic half-height and screen aspect; a half-height
         // of 5 on a 16:9 screen gives about 8.9 units.
         float cameraWidth = GetComponent<Camera>().orthographicSize * ((float)Screen.width/(float)Screen.height);
@@ -82,6 +86,7 @@ public class CameraController : MonoBehaviour
                 float offsetY = (Random.value*2.0f-1.0f);
                 offsetX *= _shakeMagnitude*damper;
                 offsetY *= _shakeMagnitude*damper;
+                _shakeOffsetX = offsetX;
 
                 Vector3 shakeAmount = transform.position;
                 shakeAmount.x += offsetX;

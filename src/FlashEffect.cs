@@ -13,6 +13,7 @@ public class FlashEffect : MonoBehaviour
 
     private float _flashFrequency;
     private float _elapsedFlickeringTime;
+    private float _flickerValue;
 
     private Material _material;
 
@@ -44,13 +45,13 @@ public class FlashEffect : MonoBehaviour
 
                     // Keeps the last random value between flicker steps, so the level only changes
                     // every _flashFrequency seconds.
-                    flashAmount = _material.GetFloat("_FlashIntensity");
+                    flashAmount = _flickerValue;
 
                     // New random values are drawn only while the damper is above 0.9, that is,
                     // before about 77.5% of the duration.
                     if(damper > 0.9f && _elapsedFlickeringTime <= 0f)
                     {
-                        flashAmount = UnityEngine.Random.value;
+                        flashAmount = _flickerValue = UnityEngine.Random.value;
                         _elapsedFlickeringTime = _flashFrequency;
                     }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
@@ -5,6 +6,7 @@ using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using GooglePlayGames;
 using UnityEngine;
+using UnityEngine.SocialPlatforms;
 using Xunit;
 
 public class CoreTests : GameTest
@@ -106,6 +108,35 @@ public class CoreTests : GameTest
 		Assert.False(Reported(AchievementManager.NOOB));
 		Runs(1, 0, 1, 0);
 		Assert.True(Reported(AchievementManager.NOOB));
+	}
+
+	/// <summary>
+	/// A signed-in platform that refuses every report.
+	/// </summary>
+	private class RefusingPlatform : ISocialPlatform
+	{
+		public ILocalUser localUser { get { return PlayGamesPlatform.Instance.localUser; } }
+
+		public void LoadAchievements(Action<IAchievement[]> callback) { }
+
+		public void ReportProgress(string achievementID, double progress, Action<bool> callback) { callback(false); }
+
+		public void ReportScore(long score, string board, Action<bool> callback) { callback(false); }
+
+		public void ShowAchievementsUI() { }
+	}
+
+	[Fact]
+	public void RefusedReportsLeaveTheAchievementToReportAgain()
+	{
+		SignedIn();
+		Social.Active = new RefusingPlatform();
+		Runs(1, 40, 0, 0);
+		Assert.Equal(Player.CrownColor.None, AchievementManager.Instance.CrownType);
+		PlayGamesPlatform.Activate();
+		Runs(1, 40, 0, 0);
+		Assert.True(Reported(AchievementManager.BRONZECROWN));
+		Assert.Equal(Player.CrownColor.Bronze, AchievementManager.Instance.CrownType);
 	}
 
 	[Fact]

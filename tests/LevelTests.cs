@@ -171,6 +171,12 @@ public class LevelTests : GameTest
 		int blits = Graphics.BlitCount;
 		Run(0.5f);
 		Assert.Equal(blits, Graphics.BlitCount);
+
+		flash.Flash(1f, 0.5f, 1f);
+		Run(0.1f);
+		float level = Graphics.LastBlitMaterial.GetFloat("_FlashIntensity");
+		Run(0.1f);
+		Assert.Equal(level, Graphics.LastBlitMaterial.GetFloat("_FlashIntensity"));
 	}
 
 	[Fact]
