@@ -91,13 +91,14 @@ public static class Program
 			string shown = "  " + gameObject.name;
 			Text text = gameObject.GetComponent<Text>();
 			Image image = gameObject.GetComponent<Image>();
+			Sprite sprite = image == null ? null : image.overrideSprite ?? image.sprite;
 			if (text != null)
 			{
 				shown += ": " + (text.text ?? "").Replace("\n", " ");
 			}
-			else if (image != null && (image.overrideSprite ?? image.sprite) != null)
+			else if (sprite != null)
 			{
-				shown += " (" + (image.overrideSprite ?? image.sprite).name + ")";
+				shown += " (" + sprite.name + ")";
 			}
 			Console.WriteLine(shown);
 		}

@@ -348,10 +348,7 @@ namespace UnityEngine
 
 		public Material(Shader shader)
 		{
-			this.shader = shader;
 		}
-
-		public Shader shader { get; private set; }
 
 		public float GetFloat(string propertyName)
 		{
@@ -369,13 +366,7 @@ namespace UnityEngine
 	{
 		public RenderTexture(int width, int height, int depth)
 		{
-			this.width = width;
-			this.height = height;
 		}
-
-		public int width { get; private set; }
-
-		public int height { get; private set; }
 	}
 
 	/// <summary>
