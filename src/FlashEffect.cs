@@ -19,9 +19,7 @@ public class FlashEffect : MonoBehaviour
 
     public void Start()
     {
-        // The Shader assigned here is replaced at once by the one Shader.Find returns.
-        Shader shader = new Shader();
-        shader = Shader.Find("Hidden/FlashFX");
+        Shader shader = Shader.Find("Hidden/FlashFX");
         _material = new Material(shader); 
     }
 
