@@ -31,12 +31,12 @@ public class AdsManager
 		_timerStart = Time.time;
 	}
 
-	public void MenuInsterstitial()
+	public void MenuInterstitial()
 	{
 		ShowInterstitial();
 	}
 
-	public void GameOverInsterstitial()
+	public void GameOverInterstitial()
 	{
 		ShowInterstitial();
 	}

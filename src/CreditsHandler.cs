@@ -53,7 +53,7 @@ public class CreditsHandler : MonoBehaviour
 
 	public void Close()
 	{
-		AdsManager.Instance.MenuInsterstitial();
+		AdsManager.Instance.MenuInterstitial();
         _creditsAnimator.SetTrigger("Hide");
 		panelAnimator.SetTrigger("Hide");
 		// Input is turned off at once, and the object is deactivated only when the hide animation

@@ -137,7 +137,7 @@ public class GameOverHandler : MonoBehaviour
 	{
 		// An interstitial is requested before the lock check, so it is asked for even when a tap
 		// is ignored.
-		AdsManager.Instance.MenuInsterstitial();
+		AdsManager.Instance.MenuInterstitial();
         overlayAnimator.SetTrigger("Show");
     }
 
@@ -148,7 +148,7 @@ public class GameOverHandler : MonoBehaviour
 
 	public void Achievements()
 	{
-		AdsManager.Instance.MenuInsterstitial();
+		AdsManager.Instance.MenuInterstitial();
         
 		if(_buttonsLocked == false)
 		{
@@ -171,7 +171,7 @@ public class GameOverHandler : MonoBehaviour
 
 	public void HighScores()
 	{
-		AdsManager.Instance.MenuInsterstitial();
+		AdsManager.Instance.MenuInterstitial();
 
 		if(_buttonsLocked == false)
 		{
@@ -192,7 +192,7 @@ public class GameOverHandler : MonoBehaviour
 
     public void Share()
     {
-		AdsManager.Instance.MenuInsterstitial();
+		AdsManager.Instance.MenuInterstitial();
 
 		if(_buttonsLocked == false)
 		{

@@ -72,7 +72,7 @@ public class InGameGUIHandler : MonoBehaviour
             }
 
             GameOverHandler.Instance.Open ();
-			AdsManager.Instance.GameOverInsterstitial();
+			AdsManager.Instance.GameOverInterstitial();
         }
         else 
         {

@@ -270,7 +270,7 @@ public class TitleMenuHandler : MonoBehaviour
 	{
 		// The interstitial call comes before the lock check, so it runs even while the buttons are
 		// locked.
-		AdsManager.Instance.MenuInsterstitial ();
+		AdsManager.Instance.MenuInterstitial ();
 
 		if (_buttonsLocked)
 			return;
@@ -296,7 +296,7 @@ public class TitleMenuHandler : MonoBehaviour
 
 	public void Achievements()
 	{
-		AdsManager.Instance.MenuInsterstitial ();
+		AdsManager.Instance.MenuInterstitial ();
 
 		if (_buttonsLocked)
 			return;
@@ -370,7 +370,7 @@ public class TitleMenuHandler : MonoBehaviour
 
 	public void Credits()
 	{
-		AdsManager.Instance.MenuInsterstitial ();
+		AdsManager.Instance.MenuInterstitial ();
 
 		// Credits uses its own lock from CreditsHandler, not _buttonsLocked.
 		if (CreditsHandler.Instance.CreditsLocked)
@@ -417,7 +417,7 @@ public class TitleMenuHandler : MonoBehaviour
 
 	public void ToggleSound()
 	{
-		AdsManager.Instance.MenuInsterstitial ();
+		AdsManager.Instance.MenuInterstitial ();
 
 		if (muteButton != null)
 		{

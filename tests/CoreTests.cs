@@ -235,21 +235,21 @@ public class CoreTests : GameTest
 	{
 		AdsManager ads = AdsManager.Instance;
 		Run(59f);
-		ads.MenuInsterstitial();
+		ads.MenuInterstitial();
 		Assert.False(Logged("Ads: interstitial shown"));
 		Run(2f);
-		ads.GameOverInsterstitial();
+		ads.GameOverInterstitial();
 		Assert.True(Logged("Ads: interstitial shown"));
 
 		UnityEngine.Debug.Logged.Clear();
 		ads.PauseTimer();
 		Run(61f);
-		ads.MenuInsterstitial();
+		ads.MenuInterstitial();
 		Assert.False(Logged("Ads: interstitial shown"));
 		ads.ResumeTimer();
 		Run(61f);
 		BuyPremium();
-		ads.MenuInsterstitial();
+		ads.MenuInterstitial();
 		Assert.False(Logged("Ads: interstitial shown"));
 	}
 }
