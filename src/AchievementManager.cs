@@ -133,9 +133,7 @@ public class AchievementManager
 		Social.LoadAchievements (loadedAchievements => {
             if (loadedAchievements != null)      
             {
-				List<IAchievement> loadedAchievementList = new List<IAchievement>(loadedAchievements);
-
-				string[] achievementsCompleted = loadedAchievementList.Where(x => x.completed == true).Select(x => x.id).ToArray();
+				string[] achievementsCompleted = loadedAchievements.Where(x => x.completed).Select(x => x.id).ToArray();
 
 				// Only the highest crown done on the platform is restored. The best score is set
 				// to that crown's obstacle threshold; for example, GOLDCROWN gives 65, the same

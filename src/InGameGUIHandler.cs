@@ -82,14 +82,12 @@ public class InGameGUIHandler : MonoBehaviour
 
     public void UpdateBestHUD()
     {
-        string bestScore = GameManager.Instance.BestScore.ToString();
-        BestText.text = bestScore;
+        BestText.text = GameManager.Instance.BestScore.ToString();
     }
 
     public void UpdateScoreHUD()
     {
-        string score = GameManager.Instance.Points.ToString();
-        ScoreText.text = score;
+        ScoreText.text = GameManager.Instance.Points.ToString();
     }
 
 	public void ToggleSound()

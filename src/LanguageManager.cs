@@ -42,15 +42,15 @@ public class LanguageManager
 			_currentLanguage = _defaultLanguage.ToString();
 		}
 
-		TextAsset JSONFile = Resources.Load("Languages/" + _currentLanguage) as TextAsset;
-		JSONObject j = new JSONObject (JSONFile.text, -2, false, false);
+		TextAsset languageFile = Resources.Load("Languages/" + _currentLanguage) as TextAsset;
+		JSONObject languageJson = new JSONObject (languageFile.text, -2, false, false);
 
 		_languageDictionary = new Dictionary<string, string>();
-		foreach (string key in j.keys)
+		foreach (string key in languageJson.keys)
 		{
 			// A "*" in a translation becomes a line break. Dictionary.Add throws if a key appears
 			// twice.
-			_languageDictionary.Add(key, j.GetField(key).str.Replace("*", "\n"));
+			_languageDictionary.Add(key, languageJson.GetField(key).str.Replace("*", "\n"));
 		}
 	}
 

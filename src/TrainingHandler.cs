@@ -52,10 +52,7 @@ public class TrainingHandler : MonoBehaviour
 		// 3", and index 0 is "Level 1".
 		for (int i = 0; i < WorldPop.Instance.DifficultyCount; i++)
 		{
-			int nb = i + 1;
-			string text = "Level " + nb;
-
-			_levelNames.Add (text);
+			_levelNames.Add ("Level " + (i + 1));
 		}
 
 		// Half alpha marks the arrow that cannot move any further. Index 0 starts at the first
