@@ -41,7 +41,7 @@ public class CameraController : MonoBehaviour
         _shakeOffsetX = 0f;
         // Visible world width from the orthographic half-height and screen aspect; a half-height
         // of 5 on a 16:9 screen gives about 8.9 units.
-        float cameraWidth = GetComponent<Camera>().orthographicSize * ((float)Screen.width/(float)Screen.height);
+        float cameraWidth = GetComponent<Camera>().orthographicSize * ((float)Screen.width/Screen.height);
         // Half that width puts the player near the left edge, leaving the space ahead of them in
         // view.
         float backOffset = cameraWidth/2f;
